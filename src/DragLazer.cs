@@ -15,13 +15,14 @@ public class DragLazer : MonoBehaviour
     int count;
     void OnMouseDown()
     {
-        // Unlike the other tools, this has no isDone guard, so a press after completion still
-        // shows child 0 and Gpointers.
-        screenPoint = Camera.main.WorldToScreenPoint(gameObject.transform.position);
-        offset = gameObject.transform.position - Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0));
-        gameObject.transform.GetChild(0).gameObject.SetActive(true);
-        Gpointers.SetActive(true);
-        gameObject.GetComponent<ScaleTo>().enabled = false;
+        if (!isDone)
+        {
+            screenPoint = Camera.main.WorldToScreenPoint(gameObject.transform.position);
+            offset = gameObject.transform.position - Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0));
+            gameObject.transform.GetChild(0).gameObject.SetActive(true);
+            Gpointers.SetActive(true);
+            gameObject.GetComponent<ScaleTo>().enabled = false;
+        }
     }
     public GameObject NextTool, Gpointers, SoundParticles;
     void OnMouseUp()

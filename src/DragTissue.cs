@@ -93,6 +93,7 @@ public class DragTissue : MonoBehaviour
         // Child 0 is removed so the picked-up tissue sprite does not travel with the exit slide.
         Destroy(gameObject.transform.GetChild(0).gameObject);
 
+        NextTool.SetActive(true);
         iTween.MoveTo(gameObject, iTween.Hash("x", -8f, "time", 0.5f, "easetype", iTween.EaseType.linear));
         // This tool is destroyed only after the next tool's one-second slide ends.
         iTween.MoveTo(NextTool, iTween.Hash("x", 0f, "time", 1f, "easetype", iTween.EaseType.linear, "oncompletetarget", gameObject, "oncomplete", "DestroyObect"));
