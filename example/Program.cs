@@ -155,9 +155,14 @@ public static class Program
     static T Scene<T>(params string[] hidden) where T : MonoBehaviour, new()
     {
         T script = Fill(new GameObject(typeof(T).Name).AddComponent<T>());
-        foreach (string name in hidden)
-            Engine.Find(name).SetActive(false);
+        Hide(hidden);
         return script;
+    }
+
+    static void Hide(params string[] names)
+    {
+        foreach (string name in names)
+            Engine.Find(name).SetActive(false);
     }
 
     // Fills each empty GameObject field of the script with the scene's object of the field's name,
@@ -197,8 +202,7 @@ public static class Program
         Probe(tattoo, "TattooNeedle", true);
         main.tattooMachine = tattoo.gameObject;
         Fill(main);
-        foreach (string name in new[] { "Loading2", "NextScenePopup", "starPart", "CameraFrame", "CameraButton", "RingNextButton", "Nexttattoo", "ButtonafetrnailEffect" })
-            Engine.Find(name).SetActive(false);
+        Hide("Loading2", "NextScenePopup", "starPart", "CameraFrame", "CameraButton", "RingNextButton", "Nexttattoo", "ButtonafetrnailEffect");
 
         polish.Nexttool = main.Nexttattoo;
         polish.DepthMask = main.NailPolishMask;
