@@ -124,10 +124,10 @@ public class TattooMachine : MonoBehaviour {
 		if (isDragging == true) {
 			return;
 		}
-		Vector3 currentpos = new Vector3 (Input.mousePosition.x, Input.mousePosition.y, 0);
-		Vector3 currentpos2 = Camera.main.ScreenToWorldPoint (currentpos) + Offset;
+		Vector3 curScreenPoint = new Vector3 (Input.mousePosition.x, Input.mousePosition.y, 0);
+		Vector3 curPosition = Camera.main.ScreenToWorldPoint (curScreenPoint) + Offset;
 
-		transform.position = currentpos2;
+		transform.position = curPosition;
 
 		for (var i = 0; i < Mask.Length; i++) {
 			// The probe is the first child's collider; a mask counts only while its own collider

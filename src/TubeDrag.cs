@@ -83,9 +83,9 @@ public class TubeDrag : MonoBehaviour {
 			return;
 		}
 
-		Vector3 currentpos = new Vector3 (Input.mousePosition.x, Input.mousePosition.y, 0);
-		Vector3 currentpos2 = Camera.main.ScreenToWorldPoint (currentpos) + Offset;
-		transform.position = currentpos2;
+		Vector3 curScreenPoint = new Vector3 (Input.mousePosition.x, Input.mousePosition.y, 0);
+		Vector3 curPosition = Camera.main.ScreenToWorldPoint (curScreenPoint) + Offset;
+		transform.position = curPosition;
 		// Dropping onto the pointer's box ends the drag at once; the bottle is pinned beside the
 		// pointer.
 		if (gameObject.GetComponent<BoxCollider> ().bounds.Intersects (TubePointer.GetComponent<BoxCollider> ().bounds)) {
