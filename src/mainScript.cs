@@ -42,14 +42,14 @@ public class mainScript : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Escape))
             NextScenePopup.SetActive(false);
     }
-    public void onButtonClick(GameObject Charac)
+    public void onButtonClick(GameObject button)
     {
         // Turning it off and on again replays whatever it runs on enable.
         NailPolish.SetActive(false);
         NailPolish.SetActive(true);
         // The button's name must be a 1-based child index. A non-numeric name throws, and 0 or a
         // value above childCount is out of range.
-        int ID = int.Parse(Charac.name);
+        int ID = int.Parse(button.name);
         for (int i = 0; i < NailSonHand.transform.childCount; i++)
         {
             NailSonHand.transform.GetChild(i).gameObject.SetActive(false);
@@ -78,9 +78,9 @@ public class mainScript : MonoBehaviour
             Colliders[i].GetComponent<BoxCollider>().enabled = true;
         }
     }
-    public void OnNailSelect(tk2dUIItem Charac)
+    public void OnNailSelect(tk2dUIItem button)
     {
-        int ID = int.Parse(Charac.name);
+        int ID = int.Parse(button.name);
         print(ID);
         for (int i = 0; i < NailEffects.transform.childCount; i++)
         {
@@ -91,9 +91,9 @@ public class mainScript : MonoBehaviour
         starPart.SetActive(false);
         starPart.SetActive(true);
     }
-    public void OnRingSelect(tk2dUIItem Charac)
+    public void OnRingSelect(tk2dUIItem button)
     {
-        int ID = int.Parse(Charac.name);
+        int ID = int.Parse(button.name);
         for (int i = 0; i < Rings.transform.childCount; i++)
         {
             Rings.transform.GetChild(i).gameObject.SetActive(false);
@@ -103,10 +103,10 @@ public class mainScript : MonoBehaviour
         starPart.SetActive(false);
         starPart.SetActive(true);
     }
-    public void OnTattooSelect(tk2dUIItem Charac)
+    public void OnTattooSelect(tk2dUIItem button)
     {
         tattooMachine.SetActive(true);
-        int ID = int.Parse(Charac.name);
+        int ID = int.Parse(button.name);
         for (int i = 0; i < Tattoos.transform.childCount; i++)
         {
             Tattoos.transform.GetChild(i).gameObject.SetActive(false);
